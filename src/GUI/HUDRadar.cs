@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Game.Gameplay;
-using Game.Audio;
+using Game.Gameplay.Message;
 
 namespace Game.GUI
 {

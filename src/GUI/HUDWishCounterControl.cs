@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
 using Game.Gameplay;
+using Game.Gameplay.Message;
 using Game.Localization;
 
 namespace Game.GUI

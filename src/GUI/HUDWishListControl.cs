@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 
 using Game.Gameplay;
+using Game.Gameplay.Message;
 
 namespace Game.GUI
 {

@@ -1,5 +1,4 @@
 using System.Collections;
-using Game.Utilities;
 using UnityEngine;
 
 namespace Game.Gameplay

@@ -1,8 +1,6 @@
 using Game.Attributes;
 using Game.Gameplay.AI;
 using Game.Gameplay.Message;
-using Game.Gameplay.SaveData;
-using Game.GA.Extensions;
 using Game.GUI;
 using Game.Localization;
 using Game.Settings;

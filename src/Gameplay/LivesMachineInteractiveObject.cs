@@ -1,4 +1,3 @@
-using Game.Audio;
 using Game.GUI;
 using Game.Localization;
 using System.Collections;

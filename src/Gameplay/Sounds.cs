@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Game.Gameplay
+{
+	public class Sounds : ScriptableObject
+	{
+		public AudioClip[] Clips;
+	}
+}
