@@ -51,7 +51,7 @@ namespace Game.GUI
             var available               = AdsManager.IsRewardedVideoAvailable();
             m_ButtonPlayAd.interactable = available;
 
-            var icn = m_ButtonPlayAd.GetComponentInChildren<Image>("ImageDisabled");
+            var icn = m_ButtonPlayAd.GetComponentInChildren<Image>("ImageDisabled", true);
             icn.gameObject.SetActive(!available);
             Show();
         }

@@ -45,6 +45,17 @@ namespace Game.Tests
 			return level.Radar.GetComponentsInChildren<Game.GUI.HUDRadarItem>(true).Single(item => item.Target == level.Enemy);
 		}
 
+		/// <summary>
+		/// The player uses the lives machine and clicks one of the offer's buttons.
+		/// </summary>
+		public static void Offer(Level level, string button)
+		{
+			level.LivesMachine.Interact(level.Player);
+			level.Frames(0.1f);
+			Click(level.OfferView, button);
+			level.Frames(0.3f);
+		}
+
 		public static void AssertNear(Vector3 expected, Vector3 actual, float tolerance = 0.01f)
 		{
 			Assert.True((expected - actual).magnitude <= tolerance, "expected " + expected + ", got " + actual);
