@@ -130,6 +130,10 @@ namespace Game.Tests
 
 			Assert.True(level.Player.HasInventoryItem("chip"));
 			AssertNear(level.PokerTable.Position, Effects(level, level.Spark).Single());
+			level.Frames(1.1f);
+			Assert.Empty(Effects(level, level.Spark));
+			level.PokerTable.Interact(level.Player);
+			Assert.Equal(1, level.Director.GetComponentsInChildren<GameplayEffect>(true).Count(item => item.name == "Spark(Clone)"));
 		}
 
 		[Fact]
@@ -340,8 +344,10 @@ namespace Game.Tests
 		{
 			var level = Level.Start();
 			level.PokerTable.Interact(level.Player);
+			var options = level.Frontend.Show<OptionsView>();
 
 			var view = level.Frontend.Show<PauseView>();
+			Assert.False(options.IsOpen);
 			Assert.Equal(0f, Time.timeScale);
 			Assert.Equal("Poker chip x1", Text(view.GetComponentInChildren<InventoryControl>(), "Text"));
 			Assert.True(view.GetComponentInChildren<HUDWishListControl>() != null);
