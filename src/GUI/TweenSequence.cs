@@ -14,7 +14,9 @@ namespace Game.GUI
 
         public void BeginSequence()
         {
-            StopCoroutine(m_Coroutine);
+            if (m_Coroutine != null)
+                StopCoroutine(m_Coroutine);
+
             m_Coroutine = StartCoroutine(Sequence_Coroutine());
         }
 

@@ -8,7 +8,7 @@ public struct Vector2 {
 	public static Vector2 zero => default;
 	public static Vector2 one => new(1, 1);
 	public float magnitude => MathF.Sqrt(x * x + y * y);
-	public Vector2 normalized { get { var m = magnitude; return m > 1e-5f ? this / m : zero; } }
+	public Vector2 normalized { get { var length = magnitude; return length > 1e-5f ? this / length : zero; } }
 	public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
 	public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
 	public static Vector2 operator -(Vector2 a) => new(-a.x, -a.y);
@@ -34,7 +34,7 @@ public struct Vector3 {
 	public static Vector3 left => new(-1, 0, 0);
 	public float sqrMagnitude => x * x + y * y + z * z;
 	public float magnitude => MathF.Sqrt(sqrMagnitude);
-	public Vector3 normalized { get { var m = magnitude; return m > 1e-5f ? this / m : zero; } }
+	public Vector3 normalized { get { var length = magnitude; return length > 1e-5f ? this / length : zero; } }
 	public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 	public static Vector3 Cross(Vector3 a, Vector3 b) => new(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 	public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
@@ -48,7 +48,7 @@ public struct Vector3 {
 	public static Vector3 operator /(Vector3 a, float d) => new(a.x / d, a.y / d, a.z / d);
 	public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
 	public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-	public override bool Equals(object o) => o is Vector3 v && x == v.x && y == v.y && z == v.z;
+	public override bool Equals(object other) => other is Vector3 vector && x == vector.x && y == vector.y && z == vector.z;
 	public override int GetHashCode() => HashCode.Combine(x, y, z);
 	public override string ToString() => FormattableString.Invariant($"({x:F2}, {y:F2}, {z:F2})");
 }
@@ -57,39 +57,52 @@ public struct Quaternion {
 	public float x, y, z, w;
 	public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 	public static Quaternion identity => new(0, 0, 0, 1);
-	public static Quaternion Inverse(Quaternion q) => new(-q.x, -q.y, -q.z, q.w);
+	public static Quaternion Inverse(Quaternion rotation) => new(-rotation.x, -rotation.y, -rotation.z, rotation.w);
 	public static Quaternion operator *(Quaternion a, Quaternion b) => new(
 		a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
 		a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
 		a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
 		a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-	public static Vector3 operator *(Quaternion q, Vector3 v) {
-		var u = new Vector3(q.x, q.y, q.z); var t = 2 * Vector3.Cross(u, v);
-		return v + q.w * t + Vector3.Cross(u, t);
+	public static Vector3 operator *(Quaternion rotation, Vector3 point) {
+		var axis = new Vector3(rotation.x, rotation.y, rotation.z);
+		var twiceCross = 2 * Vector3.Cross(axis, point);
+		return point + rotation.w * twiceCross + Vector3.Cross(axis, twiceCross);
 	}
-	static Quaternion A(float a, float x, float y, float z) { a *= Mathf.Deg2Rad / 2; var s = MathF.Sin(a); return new(x * s, y * s, z * s, MathF.Cos(a)); }
-	public static Quaternion Euler(float x, float y, float z) => A(y, 0, 1, 0) * A(x, 1, 0, 0) * A(z, 0, 0, 1);
+	static Quaternion AxisAngle(float degrees, float x, float y, float z) {
+		var halfAngle = degrees * (Mathf.Deg2Rad / 2);
+		var sine = MathF.Sin(halfAngle);
+		return new(x * sine, y * sine, z * sine, MathF.Cos(halfAngle));
+	}
+	// Unity's order: z first, then x, then y.
+	public static Quaternion Euler(float x, float y, float z) => AxisAngle(y, 0, 1, 0) * AxisAngle(x, 1, 0, 0) * AxisAngle(z, 0, 0, 1);
 	public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 	public static Quaternion LookRotation(Vector3 forward, Vector3 upwards) {
-		var f = forward.normalized;
-		if (f == Vector3.zero) return identity;
-		var r = Vector3.Cross(upwards, f);
-		if (r.sqrMagnitude < 1e-9f) { var a = MathF.Abs(f.x) < .9f ? Vector3.right : Vector3.up; r = a - f * Vector3.Dot(a, f); }
-		r = r.normalized; var u = Vector3.Cross(f, r);
-		float t = r.x + u.y + f.z, s;
-		if (t > 0) { s = MathF.Sqrt(t + 1) * 2; return new((u.z - f.y) / s, (f.x - r.z) / s, (r.y - u.x) / s, s / 4); }
-		if (r.x > u.y && r.x > f.z) { s = MathF.Sqrt(1 + r.x - u.y - f.z) * 2; return new(s / 4, (u.x + r.y) / s, (f.x + r.z) / s, (u.z - f.y) / s); }
-		if (u.y > f.z) { s = MathF.Sqrt(1 + u.y - r.x - f.z) * 2; return new((u.x + r.y) / s, s / 4, (f.y + u.z) / s, (f.x - r.z) / s); }
-		s = MathF.Sqrt(1 + f.z - r.x - u.y) * 2; return new((f.x + r.z) / s, (f.y + u.z) / s, s / 4, (r.y - u.x) / s);
+		var look = forward.normalized;
+		if (look == Vector3.zero) return identity;
+		var right = Vector3.Cross(upwards, look);
+		// Upwards parallel to forward: any axis not along forward will do.
+		if (right.sqrMagnitude < 1e-9f) {
+			var fallback = MathF.Abs(look.x) < .9f ? Vector3.right : Vector3.up;
+			right = fallback - look * Vector3.Dot(fallback, look);
+		}
+		right = right.normalized;
+		var up = Vector3.Cross(look, right);
+		float trace = right.x + up.y + look.z, divisor;
+		if (trace > 0) { divisor = MathF.Sqrt(trace + 1) * 2; return new((up.z - look.y) / divisor, (look.x - right.z) / divisor, (right.y - up.x) / divisor, divisor / 4); }
+		if (right.x > up.y && right.x > look.z) { divisor = MathF.Sqrt(1 + right.x - up.y - look.z) * 2; return new(divisor / 4, (up.x + right.y) / divisor, (look.x + right.z) / divisor, (up.z - look.y) / divisor); }
+		if (up.y > look.z) { divisor = MathF.Sqrt(1 + up.y - right.x - look.z) * 2; return new((up.x + right.y) / divisor, divisor / 4, (look.y + up.z) / divisor, (look.x - right.z) / divisor); }
+		divisor = MathF.Sqrt(1 + look.z - right.x - up.y) * 2;
+		return new((look.x + right.z) / divisor, (look.y + up.z) / divisor, divisor / 4, (right.y - up.x) / divisor);
 	}
 	public Vector3 eulerAngles { get {
 		float m12 = 2 * (y * z - w * x), m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y), m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z);
-		float c = MathF.Sqrt(m10 * m10 + m11 * m11), ex = MathF.Atan2(-m12, c), ey, ez = 0;
-		if (c > 1e-4f) { ey = MathF.Atan2(m02, m22); ez = MathF.Atan2(m10, m11); }
-		else ey = MathF.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z));
-		return new(N(ex), N(ey), N(ez));
+		float cosX = MathF.Sqrt(m10 * m10 + m11 * m11), angleX = MathF.Atan2(-m12, cosX), angleY, angleZ = 0;
+		// Gimbal lock: put the whole turn about y.
+		if (cosX > 1e-4f) { angleY = MathF.Atan2(m02, m22); angleZ = MathF.Atan2(m10, m11); }
+		else angleY = MathF.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z));
+		return new(WrapDegrees(angleX), WrapDegrees(angleY), WrapDegrees(angleZ));
 	} }
-	static float N(float r) => (r * Mathf.Rad2Deg % 360 + 360) % 360;
+	static float WrapDegrees(float radians) => (radians * Mathf.Rad2Deg % 360 + 360) % 360;
 }
 
 public struct Color {
@@ -111,11 +124,11 @@ public static class Mathf {
 	public static float Max(float a, float b) => a > b ? a : b;
 	public static int Max(int a, int b) => a > b ? a : b;
 	public static float Abs(float f) => MathF.Abs(f);
-	public static int Abs(int f) => Math.Abs(f);
+	public static int Abs(int value) => Math.Abs(value);
 	public static float Sign(float f) => f >= 0 ? 1 : -1;
-	public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-	public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
-	public static float Clamp01(float v) => Clamp(v, 0, 1);
+	public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+	public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
+	public static float Clamp01(float value) => Clamp(value, 0, 1);
 	public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 	public static float Sqrt(float f) => MathF.Sqrt(f);
 	public static float Sin(float f) => MathF.Sin(f);
@@ -129,9 +142,9 @@ public static class Mathf {
 }
 
 public static class Random {
-	static System.Random r = new(12345);
-	public static void InitState(int seed) => r = new(seed);
-	public static float value => r.Next(0x1000001) / (float)0x1000000;
+	static System.Random s_Generator = new(12345);
+	public static void InitState(int seed) => s_Generator = new(seed);
+	public static float value => s_Generator.Next(0x1000001) / (float)0x1000000;
 	public static float Range(float minInclusive, float maxInclusive) => minInclusive + (maxInclusive - minInclusive) * value;
-	public static int Range(int minInclusive, int maxExclusive) => maxExclusive > minInclusive ? r.Next(minInclusive, maxExclusive) : minInclusive;
+	public static int Range(int minInclusive, int maxExclusive) => maxExclusive > minInclusive ? s_Generator.Next(minInclusive, maxExclusive) : minInclusive;
 }

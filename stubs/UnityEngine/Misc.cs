@@ -15,11 +15,12 @@ public static class Screen {
 
 public class Camera : Behaviour {
 	public float fieldOfView { get; set; } = 60;
-	public static Camera main => Live().OfType<Camera>().FirstOrDefault(c => c.en);
+	public static Camera main => LiveComponents().OfType<Camera>().FirstOrDefault(camera => camera.m_Enabled);
 	public Vector3 WorldToScreenPoint(Vector3 position) {
-		var l = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-		float z = MathF.Abs(l.z) < 1e-6f ? 1e-6f : l.z, f = Screen.height / 2f / MathF.Tan(fieldOfView * Mathf.Deg2Rad / 2);
-		return new(Screen.width / 2f + l.x * f / z, Screen.height / 2f + l.y * f / z, l.z);
+		var local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+		float depth = MathF.Abs(local.z) < 1e-6f ? 1e-6f : local.z;
+		float focalLength = Screen.height / 2f / MathF.Tan(fieldOfView * Mathf.Deg2Rad / 2);
+		return new(Screen.width / 2f + local.x * focalLength / depth, Screen.height / 2f + local.y * focalLength / depth, local.z);
 	}
 }
 
@@ -35,28 +36,28 @@ public class AudioClip : Object {
 }
 
 public class AudioSource : Behaviour {
-	float v = 1;
-	[NonSerialized] float t0 = -1;
+	float m_Volume = 1;
+	[NonSerialized] float m_StartTime = -1;
 	public AudioClip clip { get; set; }
 	public bool loop { get; set; }
-	public float volume { get => v; set => v = Mathf.Clamp01(value); }
+	public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
 	// Stand-in only, not Unity's: there is no sound device, so one-shot clips are recorded here.
 	[NonSerialized] public List<AudioClip> PlayedOneShots = new();
-	public bool isPlaying => t0 >= 0 && clip && (loop || Time.ut - t0 < clip.length);
-	public void Play() => t0 = clip ? Time.ut : -1;
-	public void Stop() => t0 = -1;
+	public bool isPlaying => m_StartTime >= 0 && clip && (loop || Time.s_UnscaledTime - m_StartTime < clip.length);
+	public void Play() => m_StartTime = clip ? Time.s_UnscaledTime : -1;
+	public void Stop() => m_StartTime = -1;
 	void OnDisable() => Stop();
 	public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1);
 	public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip) PlayedOneShots.Add(clip); }
 }
 
 public class Animator : Behaviour {
-	Dictionary<string, bool> b = new();
-	public void SetBool(string name, bool value) => b[name] = value;
-	public bool GetBool(string name) => b.TryGetValue(name, out var v) && v;
+	Dictionary<string, bool> m_Bools = new();
+	public void SetBool(string name, bool value) => m_Bools[name] = value;
+	public bool GetBool(string name) => m_Bools.TryGetValue(name, out var value) && value;
 }
 
-public class Collider : Component { public bool enabled { get => en; set => en = value; } }
+public class Collider : Component { public bool enabled { get => m_Enabled; set => m_Enabled = value; } }
 public class Sprite : Object { }
 public class TextAsset : Object {
 	public string text { get; }
@@ -64,44 +65,52 @@ public class TextAsset : Object {
 }
 public class ScriptableObject : Object {
 	public static T CreateInstance<T>() where T : ScriptableObject, new() {
-		var o = new T(); Def(o); StandIn.Msg(o, "Awake"); StandIn.Msg(o, "OnEnable"); return o;
+		var instance = new T();
+		ApplySerializerDefaults(instance);
+		StandIn.SendMessage(instance, "Awake");
+		StandIn.SendMessage(instance, "OnEnable");
+		return instance;
 	}
 }
 
 public static class Resources {
 	public static T Load<T>(string path) where T : Object {
 		if (typeof(T) != typeof(TextAsset)) return null;
-		var d = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
-		var n = Path.GetFileName(path);
-		var f = Directory.Exists(d) ? Directory.GetFiles(d).Order().FirstOrDefault(x => Path.GetFileNameWithoutExtension(x) == n) : null;
-		return f == null ? null : new TextAsset(File.ReadAllText(f)) { name = n } as T;
+		var directory = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
+		var fileName = Path.GetFileName(path);
+		var file = Directory.Exists(directory) ? Directory.GetFiles(directory).Order().FirstOrDefault(candidate => Path.GetFileNameWithoutExtension(candidate) == fileName) : null;
+		return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = fileName } as T;
 	}
 }
 
 public static class JsonUtility {
-	static readonly JsonSerializerOptions o = new() { IncludeFields = true, AllowTrailingCommas = true, ReadCommentHandling = JsonCommentHandling.Skip, Converters = { new JsonStringEnumConverter() } };
-	public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, o);
+	static readonly JsonSerializerOptions s_Options = new() { IncludeFields = true, AllowTrailingCommas = true, ReadCommentHandling = JsonCommentHandling.Skip, Converters = { new JsonStringEnumConverter() } };
+	public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, s_Options);
 }
 
 public static class Application {
 	public static string persistentDataPath { get {
-		var b = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-		return Path.Combine(b == "" ? Path.GetTempPath() : b, "UnityStandIn");
+		var localData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+		return Path.Combine(localData == "" ? Path.GetTempPath() : localData, "UnityStandIn");
 	} }
 }
 
 public static class PlayerPrefs {
-	internal static Dictionary<string, int> d;
-	static string F => Path.Combine(Application.persistentDataPath, "prefs.json");
-	static Dictionary<string, int> D { get {
-		if (d == null) try { d = JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(F)); } catch { }
-		return d ??= new();
+	internal static Dictionary<string, int> s_Values;
+	static string FilePath => Path.Combine(Application.persistentDataPath, "prefs.json");
+	// Loaded from the file on first use; a missing or unreadable file gives empty prefs.
+	static Dictionary<string, int> Values { get {
+		if (s_Values == null) try { s_Values = JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(FilePath)); } catch { }
+		return s_Values ??= new();
 	} }
-	public static int GetInt(string key, int defaultValue = 0) => D.TryGetValue(key, out var v) ? v : defaultValue;
-	public static void SetInt(string key, int value) => D[key] = value;
-	public static bool HasKey(string key) => D.ContainsKey(key);
-	public static void DeleteAll() => D.Clear();
-	public static void Save() { Directory.CreateDirectory(Application.persistentDataPath); File.WriteAllText(F, JsonSerializer.Serialize(D)); }
+	public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var value) ? value : defaultValue;
+	public static void SetInt(string key, int value) => Values[key] = value;
+	public static bool HasKey(string key) => Values.ContainsKey(key);
+	public static void DeleteAll() => Values.Clear();
+	public static void Save() {
+		Directory.CreateDirectory(Application.persistentDataPath);
+		File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
+	}
 }
 
 public static class Debug {

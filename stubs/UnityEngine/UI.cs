@@ -8,18 +8,18 @@ namespace UnityEngine.Events {
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
 	[Serializable] public class UnityEvent {
-		[NonSerialized] List<UnityAction> l = new();
-		public void AddListener(UnityAction call) => l.Add(call);
-		public void RemoveListener(UnityAction call) => l.Remove(call);
-		public void RemoveAllListeners() => l.Clear();
-		public void Invoke() { foreach (var a in l.ToArray()) a(); }
+		[NonSerialized] List<UnityAction> m_Listeners = new();
+		public void AddListener(UnityAction call) => m_Listeners.Add(call);
+		public void RemoveListener(UnityAction call) => m_Listeners.Remove(call);
+		public void RemoveAllListeners() => m_Listeners.Clear();
+		public void Invoke() { foreach (var listener in m_Listeners.ToArray()) listener(); }
 	}
 	[Serializable] public class UnityEvent<T0> {
-		[NonSerialized] List<UnityAction<T0>> l = new();
-		public void AddListener(UnityAction<T0> call) => l.Add(call);
-		public void RemoveListener(UnityAction<T0> call) => l.Remove(call);
-		public void RemoveAllListeners() => l.Clear();
-		public void Invoke(T0 arg0) { foreach (var a in l.ToArray()) a(arg0); }
+		[NonSerialized] List<UnityAction<T0>> m_Listeners = new();
+		public void AddListener(UnityAction<T0> call) => m_Listeners.Add(call);
+		public void RemoveListener(UnityAction<T0> call) => m_Listeners.Remove(call);
+		public void RemoveAllListeners() => m_Listeners.Clear();
+		public void Invoke(T0 arg0) { foreach (var listener in m_Listeners.ToArray()) listener(arg0); }
 	}
 }
 
@@ -45,11 +45,18 @@ namespace UnityEngine.UI {
 	}
 	public class Slider : Selectable {
 		[Serializable] public class SliderEvent : UnityEvent<float> { }
-		float mn, mx = 1, v;
+		float m_MinValue, m_MaxValue = 1, m_Value;
 		public SliderEvent onValueChanged { get; set; } = new();
-		public float minValue { get => mn; set { mn = value; this.value = v; } }
-		public float maxValue { get => mx; set { mx = value; this.value = v; } }
-		public float value { get => v; set { var n = Mathf.Clamp(value, mn, mx); if (n != v) { v = n; onValueChanged.Invoke(n); } } }
+		// Moving a limit clamps the value again.
+		public float minValue { get => m_MinValue; set { m_MinValue = value; this.value = m_Value; } }
+		public float maxValue { get => m_MaxValue; set { m_MaxValue = value; this.value = m_Value; } }
+		public float value {
+			get => m_Value;
+			set {
+				var clamped = Mathf.Clamp(value, m_MinValue, m_MaxValue);
+				if (clamped != m_Value) { m_Value = clamped; onValueChanged.Invoke(clamped); }
+			}
+		}
 	}
 	public class GridLayoutGroup : Behaviour { }
 }
