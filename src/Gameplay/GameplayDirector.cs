@@ -36,7 +36,6 @@ namespace Game.Gameplay
 		public int MaxLives => m_MaxLives;
 		public int Attempt { get; private set; }
 		public bool IsSecurityEnabled { get; private set; } = true;
-		public bool IsPaused { get; private set; }
 
 		public GameSettings GameSettings => SettingsManager.Instance.GameSettings;
 		public EControlType ControlType => m_ControlType;
@@ -127,7 +126,6 @@ namespace Game.Gameplay
 
 		public void Pause(bool isPaused)
 		{
-			IsPaused = isPaused;
 			Time.timeScale = isPaused ? 0f : 1f;
 		}
 
