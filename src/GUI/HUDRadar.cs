@@ -292,7 +292,7 @@ namespace Game.GUI
             // The line from the center through the target is first clamped to the top or bottom
             // edge, then to the side edge if it overshoots; a zero x gives an infinite slope.
             float slope = screenCenter.y / screenCenter.x;
-            float inverseSlope = screenCenter.y > 0.0f ? 1.0f : -1.0f;
+            float inverseSlope = screenCenter.y >= 0.0f ? 1.0f : -1.0f;
 
             screenCenter.x = inverseSlope* borderPos.y / slope;
             screenCenter.y = inverseSlope * borderPos.y;

@@ -8,6 +8,7 @@ namespace Game
 	{
 		Exit,
 		ExitReached,
+		Caught,
 	}
 
 	/// <summary>

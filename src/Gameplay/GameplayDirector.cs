@@ -99,10 +99,17 @@ namespace Game.Gameplay
 		}
 
 		/// <summary>
-		/// The player was caught: a life is lost and the level restarts behind the respawn view.
+		/// The player was caught: a life is lost and the level restarts behind the respawn view;
+		/// with no life left, the level ends unsuccessfully.
 		/// </summary>
 		public void PlayerCaught()
 		{
+			if (m_Lives == 0)
+			{
+				(Scene as GameScene).FinishGame(EExitGameReason.Caught, success: false);
+				return;
+			}
+
 			m_Lives--;
 			Attempt++;
 			StartCoroutine(Respawn_Coroutine());

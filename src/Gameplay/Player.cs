@@ -40,10 +40,15 @@ namespace Game.Gameplay
 		}
 
 		/// <summary>
-		/// Puts the player back where the level placed it.
+		/// Puts the player back where the level placed it, out of the hiding place it is in.
 		/// </summary>
 		public void Spawn()
 		{
+			if (HidingPlace != null)
+			{
+				LeaveHidingPlace(HidingPlace);
+			}
+
 			Position = m_SpawnPosition;
 			transform.rotation = m_SpawnRotation;
 		}

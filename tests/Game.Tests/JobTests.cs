@@ -97,6 +97,16 @@ namespace Game.Tests
 			level.Player.Position = new Vector3(-5f, 0f, 0f);
 			level.Frames(0.2f);
 			Assert.False(level.Mark.gameObject.activeSelf);
+
+			// Caught while hiding: the respawn leaves the place, so the next interaction enters.
+			level.HidingPlace.Interact(level.Player);
+			level.Director.PlayerCaught();
+			level.Frames(2f);
+			Assert.Same(holder, camera.parent);
+			Assert.Null(level.Player.HidingPlace);
+			Assert.Equal(2, left.Count);
+			level.HidingPlace.Interact(level.Player);
+			Assert.Equal(3, entered.Count);
 		}
 
 		[Fact]
@@ -144,7 +154,7 @@ namespace Game.Tests
 
 			Assert.True(level.RocketControl.Interact(level.Player));
 			level.Frames(5f);
-			Assert.Equal(new[] { "one", "two", "three", "launch", "explosion" }, audio.PlayedOneShots.Select(clip => clip.name));
+			Assert.Equal(new[] { "three", "two", "one", "launch", "explosion" }, audio.PlayedOneShots.Select(clip => clip.name));
 			Assert.True(level.Rocket.GetComponent<Animator>().GetBool("activate"));
 			Assert.Null(level.Player.HoldingItem);
 

@@ -166,11 +166,19 @@ namespace Game.Tests
 
 			Level.Set(level.Door, "m_IsResetable", false);
 			level.Door.ForceOpen();
+			level.Director.AddLife();
 			level.Director.PlayerCaught();
 			level.Frames(0.5f);
 			Assert.True(level.RespawnView.IsOpen);
 			level.Frames(1.5f);
 			Assert.True(level.Door.IsOpen);
+
+			// With no life left, a catch ends the level unsuccessfully instead of respawning.
+			level.Director.PlayerCaught();
+			level.Frames(2f);
+			Assert.Equal((0, 2), (level.Director.Lives, level.Director.Attempt));
+			Assert.True(level.Scene.IsFinished && !level.Scene.IsSuccess);
+			Assert.Equal(2, respawned.Count);
 		}
 
 		[Fact]
@@ -183,6 +191,11 @@ namespace Game.Tests
 			level.Enemy.Position = new Vector3(100f, 2.6f, 10f);
 			level.Frames(0.1f);
 			Assert.Equal(1920f - 50f, marker.transform.position.x, 2);
+
+			// At exactly eye height, the marker stays on the side of the enemy.
+			level.Enemy.Position = new Vector3(50f, 1.6f, 5f);
+			level.Frames(0.1f);
+			AssertNear(new Vector3(1920f - 50f, 540f, 5f), marker.transform.position);
 
 			level.Enemy.Position = new Vector3(0f, 1.6f, -20f);
 			level.Frames(0.1f);
