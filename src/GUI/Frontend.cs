@@ -12,7 +12,6 @@ namespace Game.GUI
         private GUIBehaviour[] m_Behaviours = new GUIBehaviour[0];
         private View m_CurrentView;
 
-        public Canvas Canvas { get; private set; }
         public AudioSource AudioSource { get; private set; }
         public Scene Scene { get; private set; }
         public GameplayDirector GameplayDirector => Scene.GameplayDirector;
@@ -20,7 +19,6 @@ namespace Game.GUI
         public void Initialize(Scene scene)
         {
             Scene = scene;
-            Canvas = GetComponent<Canvas>();
             AudioSource = GetComponent<AudioSource>();
 
             m_Behaviours = GetComponentsInChildren<GUIBehaviour>(true);

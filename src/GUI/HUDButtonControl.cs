@@ -17,19 +17,16 @@ namespace Game.GUI
 
         public Sprite Icon
         {
-            get { return m_Icon.sprite; }
             set { m_Icon.sprite = value; }
         }
 
         public string Text
         {
-            get { return m_Text.text; }
             set { m_Text.text = value; }
         }
 
         public bool Interactable
         {
-            get { return m_Button.interactable; }
             set { m_Button.interactable = value; }
         }
 

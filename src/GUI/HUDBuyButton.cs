@@ -1,7 +1,7 @@
 namespace Game.GUI
 {
     /// <summary>
-    /// The button that pays for an offer with the price's item and count.
+    /// The offer's buy button: it shows the price's item icon and count; a click only records the choice, and the vending machine takes the payment.
     /// </summary>
     public class HUDBuyButton : HUDButtonControl
     {

@@ -45,12 +45,12 @@ namespace Game
 		/// </summary>
 		private void OnDestroy()
 		{
-			if (GameplayDirector is object)
+			if (GameplayDirector != null)
 			{
 				GameplayDirector.Deinitialize();
 			}
 
-			if (Frontend is object)
+			if (Frontend != null)
 			{
 				Frontend.Deinitialize();
 			}

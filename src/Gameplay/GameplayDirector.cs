@@ -35,7 +35,6 @@ namespace Game.Gameplay
 		public int Lives => m_Lives;
 		public int MaxLives => m_MaxLives;
 		public int Attempt { get; private set; }
-		public bool IsSecurityEnabled { get; private set; } = true;
 
 		public GameSettings GameSettings => SettingsManager.Instance.GameSettings;
 		public EControlType ControlType => m_ControlType;
@@ -127,7 +126,6 @@ namespace Game.Gameplay
 
 		public void DisableSecurity()
 		{
-			IsSecurityEnabled = false;
 			Messages.Send(MessageID.Radar.Disabled, this, false);
 		}
 

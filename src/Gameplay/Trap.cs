@@ -11,11 +11,8 @@ namespace Game.Gameplay
 		public Action<Trap> Despawned { get; set; }
 		public string ID => name;
 
-		protected GameplayDirector GameplayDirector { get; private set; }
-
 		public void Initialize(GameplayDirector director)
 		{
-			GameplayDirector = director;
 		}
 
 		public void Spawn()

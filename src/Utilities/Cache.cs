@@ -47,8 +47,8 @@ namespace Utilities
 		/// </summary>
 		public static void Return(ICacheableObject item)
 		{
-			var origin = s_Origins.GetValue(item, key => null);
-			if (origin == null)
+			Tuple<Cache, string> origin;
+			if (!s_Origins.TryGetValue(item, out origin))
 			{
 				return;
 			}

@@ -8,7 +8,6 @@ public static class Advertisement {
 	// Stand-in only, not Unity's: whether an ad is ready and how a shown ad ends (StandIn.Reset restores these).
 	public static bool StandInReady = true;
 	public static ShowResult StandInResult = ShowResult.Finished;
-	public static bool IsReady() => StandInReady;
 	public static bool IsReady(string placementId) => StandInReady;
 	public static void Show(string placementId, ShowOptions options) => options?.resultCallback?.Invoke(StandInReady ? StandInResult : ShowResult.Failed);
 }

@@ -13,10 +13,8 @@ public static class StandIn {
 	// Stand-in only, not Unity's: runs one frame (Start, Update, coroutines) with the given unscaled delta time.
 	public static void RunFrame(float deltaTime) {
 		s_Frame++;
-		Time.unscaledDeltaTime = deltaTime;
 		Time.s_UnscaledTime += deltaTime;
 		var delta = Time.deltaTime = deltaTime * Time.timeScale;
-		Time.time += delta;
 		Time.timeSinceLevelLoad += delta;
 		foreach (var behaviour in LiveBehaviours()) if (behaviour.isActiveAndEnabled && !behaviour.m_Started) { behaviour.m_Started = true; SendMessage(behaviour, "Start"); }
 		foreach (var behaviour in LiveBehaviours()) if (behaviour.isActiveAndEnabled && behaviour.m_Started) SendMessage(behaviour, "Update");
@@ -28,19 +26,17 @@ public static class StandIn {
 			Advance(coroutine);
 		}
 	}
-	// Stand-in only, not Unity's: destroys every object and resets time, screen, ads, random and the PlayerPrefs cache.
+	// Stand-in only, not Unity's: destroys every object and resets time, ads, random and the PlayerPrefs cache.
 	public static void Reset() {
 		foreach (var gameObject in GameObject.s_GameObjects.ToArray()) if (gameObject.transform.m_Parent is null) Object.Destroy(gameObject);
 		GameObject.s_GameObjects.Clear();
 		s_Coroutines.Clear();
-		Time.deltaTime = Time.unscaledDeltaTime = Time.time = Time.timeSinceLevelLoad = Time.s_UnscaledTime = 0;
+		Time.deltaTime = Time.timeSinceLevelLoad = Time.s_UnscaledTime = 0;
 		Time.timeScale = 1;
-		Screen.SetResolution(1920, 1080, true);
 		Advertisements.Advertisement.StandInReady = true;
 		Advertisements.Advertisement.StandInResult = Advertisements.ShowResult.Finished;
 		Random.InitState(12345);
 		PlayerPrefs.s_Values = null;
-		EventSystems.EventSystem.current = null;
 	}
 	static List<MonoBehaviour> LiveBehaviours() => Object.LiveComponents().OfType<MonoBehaviour>().ToList();
 	internal static void SendMessage(object target, string methodName) {
@@ -127,8 +123,6 @@ public sealed class WaitForSeconds {
 public static class Time {
 	internal static float s_UnscaledTime;
 	public static float deltaTime { get; internal set; }
-	public static float unscaledDeltaTime { get; internal set; }
-	public static float time { get; internal set; }
 	public static float timeSinceLevelLoad { get; internal set; }
 	public static float timeScale { get; set; } = 1;
 }

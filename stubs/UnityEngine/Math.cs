@@ -5,33 +5,20 @@ namespace UnityEngine;
 public struct Vector2 {
 	public float x, y;
 	public Vector2(float x, float y) { this.x = x; this.y = y; }
-	public static Vector2 zero => default;
-	public static Vector2 one => new(1, 1);
-	public float magnitude => MathF.Sqrt(x * x + y * y);
-	public Vector2 normalized { get { var length = magnitude; return length > 1e-5f ? this / length : zero; } }
-	public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
-	public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
-	public static Vector2 operator -(Vector2 a) => new(-a.x, -a.y);
 	public static Vector2 operator *(Vector2 a, float d) => new(a.x * d, a.y * d);
-	public static Vector2 operator *(float d, Vector2 a) => a * d;
 	public static Vector2 operator /(Vector2 a, float d) => new(a.x / d, a.y / d);
-	public static implicit operator Vector2(Vector3 v) => new(v.x, v.y);
 	public static implicit operator Vector3(Vector2 v) => new(v.x, v.y, 0);
-	public override string ToString() => FormattableString.Invariant($"({x:F2}, {y:F2})");
 }
 
 public struct Vector3 {
 	public float x, y, z;
 	public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-	public Vector3(float x, float y) : this(x, y, 0) { }
 	public static Vector3 zero => default;
 	public static Vector3 one => new(1, 1, 1);
 	public static Vector3 forward => new(0, 0, 1);
 	public static Vector3 back => new(0, 0, -1);
 	public static Vector3 up => new(0, 1, 0);
-	public static Vector3 down => new(0, -1, 0);
 	public static Vector3 right => new(1, 0, 0);
-	public static Vector3 left => new(-1, 0, 0);
 	public float sqrMagnitude => x * x + y * y + z * z;
 	public float magnitude => MathF.Sqrt(sqrMagnitude);
 	public Vector3 normalized { get { var length = magnitude; return length > 1e-5f ? this / length : zero; } }
@@ -42,7 +29,6 @@ public struct Vector3 {
 	public static Vector3 Scale(Vector3 a, Vector3 b) => new(a.x * b.x, a.y * b.y, a.z * b.z);
 	public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
 	public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
-	public static Vector3 operator -(Vector3 a) => new(-a.x, -a.y, -a.z);
 	public static Vector3 operator *(Vector3 a, float d) => new(a.x * d, a.y * d, a.z * d);
 	public static Vector3 operator *(float d, Vector3 a) => a * d;
 	public static Vector3 operator /(Vector3 a, float d) => new(a.x / d, a.y / d, a.z / d);
@@ -94,15 +80,6 @@ public struct Quaternion {
 		divisor = MathF.Sqrt(1 + look.z - right.x - up.y) * 2;
 		return new((look.x + right.z) / divisor, (look.y + up.z) / divisor, divisor / 4, (right.y - up.x) / divisor);
 	}
-	public Vector3 eulerAngles { get {
-		float m12 = 2 * (y * z - w * x), m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y), m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z);
-		float cosX = MathF.Sqrt(m10 * m10 + m11 * m11), angleX = MathF.Atan2(-m12, cosX), angleY, angleZ = 0;
-		// Gimbal lock: put the whole turn about y.
-		if (cosX > 1e-4f) { angleY = MathF.Atan2(m02, m22); angleZ = MathF.Atan2(m10, m11); }
-		else angleY = MathF.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z));
-		return new(WrapDegrees(angleX), WrapDegrees(angleY), WrapDegrees(angleZ));
-	} }
-	static float WrapDegrees(float radians) => (radians * Mathf.Rad2Deg % 360 + 360) % 360;
 }
 
 public struct Color {
@@ -110,35 +87,21 @@ public struct Color {
 	public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 	public Color(float r, float g, float b) : this(r, g, b, 1) { }
 	public static Color white => new(1, 1, 1);
-	public static Color black => new(0, 0, 0);
-	public static Color red => new(1, 0, 0);
 	public static Color green => new(0, 1, 0);
-	public static Color gray => new(.5f, .5f, .5f);
-	public static Color clear => new(0, 0, 0, 0);
 }
 
 public static class Mathf {
-	public const float PI = MathF.PI, Deg2Rad = PI / 180, Rad2Deg = 180 / PI, Epsilon = float.Epsilon;
+	public const float PI = MathF.PI, Deg2Rad = PI / 180;
 	public static float Min(float a, float b) => a < b ? a : b;
-	public static int Min(int a, int b) => a < b ? a : b;
 	public static float Max(float a, float b) => a > b ? a : b;
-	public static int Max(int a, int b) => a > b ? a : b;
 	public static float Abs(float f) => MathF.Abs(f);
-	public static int Abs(int value) => Math.Abs(value);
 	public static float Sign(float f) => f >= 0 ? 1 : -1;
 	public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
-	public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
 	public static float Clamp01(float value) => Clamp(value, 0, 1);
 	public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-	public static float Sqrt(float f) => MathF.Sqrt(f);
 	public static float Sin(float f) => MathF.Sin(f);
 	public static float Cos(float f) => MathF.Cos(f);
-	public static float Tan(float f) => MathF.Tan(f);
 	public static float Atan2(float y, float x) => MathF.Atan2(y, x);
-	public static bool Approximately(float a, float b) => Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8);
-	public static float Round(float f) => MathF.Round(f);
-	public static int FloorToInt(float f) => (int)MathF.Floor(f);
-	public static int RoundToInt(float f) => (int)MathF.Round(f);
 }
 
 public static class Random {

@@ -8,9 +8,8 @@ using System.Text.Json.Serialization;
 namespace UnityEngine;
 
 public static class Screen {
-	public static int width { get; private set; } = 1920;
-	public static int height { get; private set; } = 1080;
-	public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
+	public static int width { get; } = 1920;
+	public static int height { get; } = 1080;
 }
 
 public class Camera : Behaviour {
@@ -105,7 +104,6 @@ public static class PlayerPrefs {
 	} }
 	public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var value) ? value : defaultValue;
 	public static void SetInt(string key, int value) => Values[key] = value;
-	public static bool HasKey(string key) => Values.ContainsKey(key);
 	public static void DeleteAll() => Values.Clear();
 	public static void Save() {
 		Directory.CreateDirectory(Application.persistentDataPath);
@@ -115,12 +113,11 @@ public static class PlayerPrefs {
 
 public static class Debug {
 	public static void Log(object message) => Console.WriteLine(message);
-	public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
 	public static void LogError(object message) => Console.WriteLine("Error: " + message);
 }
 
 [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { }
 [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }

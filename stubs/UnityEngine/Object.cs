@@ -18,7 +18,6 @@ public class Object {
 	public static implicit operator bool(Object exists) => !(exists is null || exists.m_Destroyed);
 	public override bool Equals(object other) => other is Object obj ? this == obj : other is null && m_Destroyed;
 	public override int GetHashCode() => base.GetHashCode();
-	public override string ToString() => name + " (" + GetType().FullName + ")";
 	internal static IEnumerable<Component> LiveComponents() => GameObject.s_GameObjects.Where(gameObject => gameObject.activeInHierarchy).SelectMany(gameObject => gameObject.m_Components);
 	public static T FindObjectOfType<T>() => LiveComponents().OfType<T>().FirstOrDefault();
 	public static void Destroy(Object obj) {
@@ -38,7 +37,6 @@ public class Object {
 			}
 		}
 	}
-	public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
 	public static T Instantiate<T>(T original, Transform parent) where T : Object {
 		var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 		var source = original as GameObject ?? (original as Component)?.m_GameObject;
@@ -139,7 +137,6 @@ public sealed class GameObject : Object {
 	internal List<Component> m_Components = new();
 	internal bool m_ActiveSelf = true;
 	public Transform transform { get; }
-	public GameObject() : this("New Game Object") { }
 	public GameObject(string name) : this(name, null) { }
 	public GameObject(string name, params Type[] components) {
 		this.name = name;
@@ -214,7 +211,6 @@ public class Transform : Component {
 	public Vector3 localScale { get; set; } = Vector3.one;
 	public Transform parent { get => m_Parent; set => SetParent(value); }
 	public int childCount => m_Children.Count;
-	public Transform GetChild(int index) => m_Children[index];
 	public int GetSiblingIndex() => m_Parent is null ? 0 : m_Parent.m_Children.IndexOf(this);
 	public void SetAsLastSibling() { if (m_Parent is null) return; m_Parent.m_Children.Remove(this); m_Parent.m_Children.Add(this); }
 	public Vector3 lossyScale => m_Parent is null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale);

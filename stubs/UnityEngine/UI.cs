@@ -17,7 +17,6 @@ namespace UnityEngine.Events {
 	[Serializable] public class UnityEvent<T0> {
 		[NonSerialized] List<UnityAction<T0>> m_Listeners = new();
 		public void AddListener(UnityAction<T0> call) => m_Listeners.Add(call);
-		public void RemoveListener(UnityAction<T0> call) => m_Listeners.Remove(call);
 		public void RemoveAllListeners() => m_Listeners.Clear();
 		public void Invoke(T0 arg0) { foreach (var listener in m_Listeners.ToArray()) listener(arg0); }
 	}
@@ -25,11 +24,7 @@ namespace UnityEngine.Events {
 
 namespace UnityEngine.EventSystems {
 	public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
-	public class EventSystem : Behaviour {
-		public static EventSystem current { get; set; }
-		void OnEnable() => current = this;
-		void OnDisable() { if (current == this) current = null; }
-	}
+	public class EventSystem : Behaviour { }
 	public class PointerEventData { public PointerEventData(EventSystem eventSystem) { } }
 }
 

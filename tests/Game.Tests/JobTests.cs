@@ -173,7 +173,6 @@ namespace Game.Tests
 			level.SecurityControl.Interact(level.Player);
 			level.Frames(1.5f);
 
-			Assert.False(level.Director.IsSecurityEnabled);
 			Assert.False(Marker(level).gameObject.activeSelf);
 		}
 
