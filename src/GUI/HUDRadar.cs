@@ -66,7 +66,7 @@ namespace Game.GUI
                 if (item == null)
                     continue;
 
-                Destroy(item);
+                Destroy(item.gameObject);
             }
 
             m_RadarItems.Clear();

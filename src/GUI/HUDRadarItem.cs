@@ -21,6 +21,7 @@ namespace Game.GUI
         private float   m_RangeTimer;
         private Player  m_Player;
         private string  m_ContactText;
+        private Coroutine m_DeactivateCoroutine;
 
         public Agent Target
         {
@@ -47,6 +48,9 @@ namespace Game.GUI
 
             if (isActive)
             {
+                // A deactivation still playing its end tweens must not hide the marker later.
+                if (m_DeactivateCoroutine != null)
+                    StopCoroutine(m_DeactivateCoroutine);
                 gameObject.SetActive(isActive);
                 m_TweenStart.Begin();
                 // The contact text stays for one second before the first distance reading replaces
@@ -60,7 +64,7 @@ namespace Game.GUI
             }
             else
             {
-                StartCoroutine(Deactivate_Coroutine());
+                m_DeactivateCoroutine = StartCoroutine(Deactivate_Coroutine());
             }
         }
 

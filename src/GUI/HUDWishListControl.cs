@@ -48,8 +48,12 @@ namespace Game.GUI
             GameplayDirector gameplayDirector = Frontend.GameplayDirector;
             List<Wish> wishlist = gameplayDirector.Wishlist;
 
-            // Items built here are found by item ID in GenerateWishlist, which only creates an
-            // item when none matches.
+            // Items built here stand in wish list order, one per wish, and GenerateWishlist
+            // finds each by its wish's index. Items from an earlier initialization are removed.
+            foreach (WishListItemControl old in m_Items)
+                Destroy(old.gameObject);
+            m_Items.Clear();
+
             foreach(Wish wish in wishlist)
             {
                 WishListItemControl item = Instantiate(m_Prefab, m_Grid.transform);
@@ -70,8 +74,9 @@ namespace Game.GUI
 
             foreach (Wish wish in gd.Wishlist)
             {
-                // Matches by item ID, so two wishes for the same item share one entry.
-                WishListItemControl item = m_Items.Find((obj) => obj.Settings.ID == wish.Item.ID);
+                // Matches by the wish's index, so two wishes for the same item have one entry each.
+                int index = gd.Wishlist.IndexOf(wish);
+                WishListItemControl item = (index < m_Items.Count) ? m_Items[index] : null;
 
                 if (item == null)
                 {

@@ -40,11 +40,6 @@ namespace Game
 			return (count > 0) ? list[UnityEngine.Random.Range(0, count)] : default(T);
 		}
 
-		public static T GetRandomItem<T>(this IList<T> list)
-		{
-			return list.GetRandomElement();
-		}
-
 		public static void Shuffle<T>(this IList<T> list)
 		{
 			for (var i = list.GetLastIndex(); i > 0; i--)

@@ -21,6 +21,7 @@ namespace Game.Gameplay
 		private Coroutine       m_StopSneakingCoroutine;
 
 		private Coroutine       m_ShaftBackgroundCoroutine;
+		private Coroutine       m_PursuitCoroutine;
 		private bool            m_IsPursuit;
 		private bool            m_IsSneaking;
 
@@ -48,12 +49,16 @@ namespace Game.Gameplay
 
 		public void ActivatePursuit()
 		{
-			// Repeated calls during a chase are ignored, so only one pursuit coroutine runs.
+			// Repeated calls during a chase are ignored, and a pursuit still fading out is
+			// stopped, so only one pursuit coroutine runs.
 			if( m_IsPursuit ){
 				return;
 			}
 			m_IsPursuit = true;
-			StartCoroutine( PlayPursuit_Coroutine() );
+			if( m_PursuitCoroutine != null ){
+				StopCoroutine( m_PursuitCoroutine );
+			}
+			m_PursuitCoroutine = StartCoroutine( PlayPursuit_Coroutine() );
 		}
 
 		public void StopPursuit()
@@ -122,7 +127,7 @@ namespace Game.Gameplay
 			var speed = toValue / duration;
 			audio.volume = fromValue;
 			while( audio.volume < toValue ){
-				audio.volume = Mathf.Min( audio.volume + speed * Time.deltaTime, 1 );
+				audio.volume = Mathf.Min( audio.volume + speed * Time.deltaTime, toValue );
 				yield return null;
 			}
 		}
@@ -130,7 +135,8 @@ namespace Game.Gameplay
 		private void SetMusicVolume( float volume )
 		{
 			m_MusicVolume       = volume;
-            Music.volume        = volume;
+            // Normal music stays silent while a chase runs.
+            Music.volume        = m_IsPursuit ? 0.0F : volume;
             MusicPursuit.volume = volume;
 		}
 

@@ -164,6 +164,7 @@ namespace Game.Gameplay {
 			// Failed local interactions call OnInteractionFailed; remote ones skip every check.
 			if (!CanInteract(agent))
 			{
+				PlayOneShot(m_ActivationFailedSound);
 				OnInteractionFailed();
 				return false;
 			}

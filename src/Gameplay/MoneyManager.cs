@@ -34,15 +34,14 @@ namespace Game.Gameplay
 
         public void PlaceMoneyFor(Pickup pickup)
         {
-            // Plays a randomly chosen effect at the pickup's position. A null entry picked here
-            // means nothing is played.
-            var moneyEffect = m_EffectPrefabs.GetRandomItem();
-            if (moneyEffect == null)
-            {
-                return;
-            }
+            // Takes a money from the pool, drops it from above the pickup and plays the effect
+            // for its price at the pickup's position. With no effect for that price nothing is
+            // played.
+            var money = GetItem();
+            money.Position = pickup.Position + Vector3.up * m_DropHeight;
+            money.SetActive(true);
 
-            var effect = GameplayDirector.EffectManager.GetEffect(moneyEffect.Effect);
+            var effect = GameplayDirector.EffectManager.GetEffect(GetEffect(money));
             if (effect != null)
             {
                 effect.Activate(pickup.Position, null);

@@ -203,6 +203,12 @@ namespace Game.Tests
 			Assert.Equal("pursuit-loop", audio.MusicPursuit.clip.name);
 			Assert.True(audio.MusicPursuit.loop && audio.MusicPursuit.isPlaying);
 			audio.StopPursuit();
+			level.Frames(0.5f);
+			audio.ActivatePursuit();
+			level.Frames(2f);
+			Assert.True(audio.MusicPursuit.isPlaying);
+			Assert.Equal(0.8f, audio.MusicPursuit.volume, 3);
+			audio.StopPursuit();
 			level.Frames(4f);
 			Assert.False(audio.MusicPursuit.isPlaying);
 			Assert.Equal(0.8f, audio.Music.volume, 3);
@@ -230,6 +236,8 @@ namespace Game.Tests
 			level.Money.Return(money[0]);
 			Assert.False(money[0].gameObject.activeSelf);
 			level.Money.PlaceMoneyFor(level.Cake);
+			Assert.True(money[0].gameObject.activeSelf);
+			AssertNear(level.Cake.Position + Vector3.up * 2f, money[0].Position);
 			AssertNear(level.Cake.Position, Effects(level, level.Spark).Single());
 		}
 
@@ -263,6 +271,11 @@ namespace Game.Tests
 			level.Frames(1.1f);
 			Assert.Equal("20 m", Text(marker, "Text"));
 
+			Messages.Send(MessageID.Radar.Disabled, null, false);
+			Messages.Send(MessageID.Radar.Contact, level.Enemy, level.Enemy);
+			level.Frames(0.5f);
+			Assert.True(marker.gameObject.activeSelf);
+
 			Messages.Send(MessageID.Radar.Disabled, null, true);
 			Assert.False(marker.gameObject.activeSelf);
 		}
@@ -293,6 +306,7 @@ namespace Game.Tests
 		{
 			var level = Level.Start();
 			level.Cake.Interact(level.Player);
+			Messages.Send(MessageID.Player.Initialized, level.Player);
 
 			level.Frontend.Show<PauseView>();
 
