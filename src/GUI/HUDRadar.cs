@@ -92,7 +92,7 @@ namespace Game.GUI
             {
                 HUDRadarItem radarItem = m_RadarItems[idx];
                 
-                if (radarItem.IsActiate == false)
+                if (radarItem.IsActive == false)
                     continue;
 
                 radarItem.transform.position = CalculateScreenPosition(radarItem.Target.TargetPosition, true, radarItem);
@@ -122,7 +122,7 @@ namespace Game.GUI
                 {
                     HUDRadarItem radarItem = m_RadarItems[idx];
 
-                    if (radarItem.IsActiate == false)
+                    if (radarItem.IsActive == false)
                         continue;
 
                     SetTargetActive(radarItem.Target, false, force);
@@ -192,7 +192,7 @@ namespace Game.GUI
             {
                 HUDRadarItem item = Instantiate(m_Prefab, transform);
                 item.Target = enemy;
-                item.Initialized_Internal(player);
+                item.Initialize_Internal(player);
 
                 item.gameObject.SetActive(false);
                 m_RadarItems.Add(item);
@@ -207,7 +207,7 @@ namespace Game.GUI
             {
                 HUDRadarItem item = m_RadarItems[idx];
 
-                if (item.IsActiate == false)
+                if (item.IsActive == false)
                     continue;
 
                 SetTargetActive(item.Target, false);
@@ -367,9 +367,9 @@ namespace Game.GUI
             Vector3 borderPosition = new Vector3(m_ScreenCenter.x - radius, m_ScreenCenter.y - radius, 0.0f);
 
             // Check if we are in a corner
-            float num1 = targetPos.x < 0.0f ? -targetPos.x : targetPos.x;
-            float num2 = targetPos.y < 0.0f ? -targetPos.y : targetPos.y;
-            bool isInCorner = (num1 > borderPosition.x && num2 > borderPosition.y);
+            float absX = targetPos.x < 0.0f ? -targetPos.x : targetPos.x;
+            float absY = targetPos.y < 0.0f ? -targetPos.y : targetPos.y;
+            bool isInCorner = (absX > borderPosition.x && absY > borderPosition.y);
 
             if (!isInCorner)
             {

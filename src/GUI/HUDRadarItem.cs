@@ -29,11 +29,11 @@ namespace Game.GUI
             set { SetTarget(value); }
         }
 
-        public bool IsActiate { get; private set; }
+        public bool IsActive { get; private set; }
 
         public RectTransform RectTransform { get; private set; }
 
-        public void Initialized_Internal(Player player)
+        public void Initialize_Internal(Player player)
         {
             RectTransform = GetComponent<RectTransform>();
             m_Text = GetComponentInChildren<Text>();
@@ -44,7 +44,7 @@ namespace Game.GUI
 
         public void Activate(bool isActive, bool force)
         {
-            IsActiate = isActive;
+            IsActive = isActive;
 
             if (isActive)
             {
