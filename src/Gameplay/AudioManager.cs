@@ -120,7 +120,7 @@ namespace Game.Gameplay
 			}
 		}
 
-		private IEnumerator VolumeUp_Corotuine( AudioSource audio, float duration, float fromValue, float toValue )
+		private IEnumerator VolumeUp_Coroutine( AudioSource audio, float duration, float fromValue, float toValue )
 		{
 			// The rate is toValue / duration, so starting part-way up finishes sooner. For
 			// example, 0.6 over 1 s rises 0.6 per second.
@@ -188,7 +188,7 @@ namespace Game.Gameplay
 				BackgroundShaft.Play();
 			}
 
-			yield return VolumeUp_Corotuine( BackgroundShaft, scaleDuration, BackgroundShaft.volume, m_ShaftMaxVolume );
+			yield return VolumeUp_Coroutine( BackgroundShaft, scaleDuration, BackgroundShaft.volume, m_ShaftMaxVolume );
 			// Cleared once the fade completes, so a finished fade is no longer held as running.
 			m_ShaftBackgroundCoroutine = null;
 		}
