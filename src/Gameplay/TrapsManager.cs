@@ -107,7 +107,7 @@ namespace Game.Gameplay
             }
 
             // Always takes the first prefab's ID. Returns null when no prefabs are configured.
-            return m_Cache.Get(((ICacheableObject)m_Prefabs[0]).ID) as Trap;
+            return m_Cache.Get(m_Prefabs[0].ID) as Trap;
         }
 
         private Trap GetTrap(string trapID)
