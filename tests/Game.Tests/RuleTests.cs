@@ -14,7 +14,7 @@ using EBlockingType = Game.Gameplay.InteractiveObject.EBlockingType;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The rules and branches that the jobs rest on.
+	/// The rules and branches that the level's play rests on.
 	/// </summary>
 	public class RuleTests
 	{

@@ -14,9 +14,9 @@ using static Game.Tests.TestHelpers;
 namespace Game.Tests
 {
 	/// <summary>
-	/// One test a job, in the level that the example builds and GameScene starts.
+	/// The level that the example builds and GameScene starts, played through.
 	/// </summary>
-	public class JobTests
+	public class LevelTests
 	{
 		[Fact]
 		public void Start_ShowsTheCounterTheWishListAndOneHiddenMarkerPerEnemy()
